@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using ToDo.Plugin;
+using MenuItem = ToDo.Plugin.MenuItem;
 
 namespace ExportTxt
 {
