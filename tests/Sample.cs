@@ -17,7 +17,17 @@ static class Sample
 		Directory.CreateDirectory(vDir);
 		parFile = Path.Combine(vDir, "list.xml");
 		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample.xml"), parFile);
-		return new ToDo.MainForm(parFile);
+		return Start(parFile);
+	}
+
+	/// <summary>
+	/// Starts the host stand-in on a list and shows its window, as the program does.
+	/// </summary>
+	public static ToDo.MainForm Start(string parFile)
+	{
+		ToDo.MainForm vHost = new ToDo.MainForm(parFile);
+		vHost.Show();
+		return vHost;
 	}
 
 	/// <summary>

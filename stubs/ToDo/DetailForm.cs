@@ -16,6 +16,7 @@ namespace ToDo
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			ClientSize = new Size(460, 80);
 			Label labTitle = new Label();
+			labTitle.UseMnemonic = false;
 			labTitle.Text = parTitle;
 			labTitle.SetBounds(8, 8, 444, 16);
 			Controls.Add(labTitle);

@@ -21,8 +21,8 @@ namespace ToDo
 		private DataSet pDS;
 		private DataTable pItems;
 		private string pFileName;
-		private CheckedListBox lstItems;
-		// True while the list is filled, so that no check raises SelectedItemModified.
+		private TreeView trvItems;
+		// True while the list is filled, so that no check or selection raises an event.
 		private bool pSwiFilling;
 
 		[STAThread]
@@ -44,13 +44,14 @@ namespace ToDo
 
 			Text = "ToDo";
 			ClientSize = new Size(480, 320);
-			lstItems = new CheckedListBox();
-			lstItems.Dock = DockStyle.Fill;
-			lstItems.IntegralHeight = false;
-			lstItems.SelectedIndexChanged += new EventHandler(lstItems_SelectedIndexChanged);
-			lstItems.ItemCheck += new ItemCheckEventHandler(lstItems_ItemCheck);
-			lstItems.DoubleClick += new EventHandler(lstItems_DoubleClick);
-			Controls.Add(lstItems);
+			trvItems = new TreeView();
+			trvItems.Dock = DockStyle.Fill;
+			trvItems.CheckBoxes = true;
+			trvItems.HideSelection = false;
+			trvItems.AfterSelect += new TreeViewEventHandler(trvItems_AfterSelect);
+			trvItems.AfterCheck += new TreeViewEventHandler(trvItems_AfterCheck);
+			trvItems.DoubleClick += new EventHandler(trvItems_DoubleClick);
+			Controls.Add(trvItems);
 
 			Plugins = new PluginBase[] {
 				new AdvancedStatus.Plugin(this),
@@ -78,15 +79,12 @@ namespace ToDo
 				Controls.AddRange(P.getAdditionalControls());
 			}
 
-			if (parFileName != "")
-				OpenFile(parFileName);
-			else
-				pLoaded();
+			OpenFile(parFileName);
 		}
 
 		public IToDoItem SelectedItem
 		{
-			get { return lstItems.SelectedIndex < 0 ? null : new ToDoItem(this, pItems.Rows[lstItems.SelectedIndex]); }
+			get { return trvItems.SelectedNode == null ? null : new ToDoItem(trvItems.SelectedNode); }
 		}
 
 		public string FileName
@@ -104,12 +102,33 @@ namespace ToDo
 			get { return this; }
 		}
 
+		/// <summary>
+		/// Opens a list file, or the empty list for "".
+		/// </summary>
 		public void OpenFile(string parFileName)
 		{
+			pSwiFilling = true;
+			trvItems.Nodes.Clear();
 			pDS.Clear();
-			pDS.ReadXml(parFileName);
+			if (parFileName != "") pDS.ReadXml(parFileName);
 			pFileName = parFileName;
-			pLoaded();
+			TreeNode vLast = null;
+			foreach (DataRow R in pItems.Rows)
+			{
+				TreeNode N = new TreeNode((string)R["title"]);
+				N.Checked = (bool)R["checked"];
+				N.Tag = R;
+				// A task goes under the last task one level up.
+				while (vLast != null && vLast.Level >= (int)R["level"])
+					vLast = vLast.Parent;
+				(vLast == null ? trvItems.Nodes : vLast.Nodes).Add(N);
+				vLast = N;
+			}
+			trvItems.ExpandAll();
+			pSwiFilling = false;
+			Text = "ToDo - " + pFileName;
+			if (AfterLoad != null) AfterLoad(this, EventArgs.Empty);
+			if (trvItems.Nodes.Count > 0) trvItems.SelectedNode = trvItems.Nodes[0];
 		}
 
 		public void SaveFile(string parFileName)
@@ -128,44 +147,24 @@ namespace ToDo
 			List<Control> vControls = new List<Control>();
 			foreach (PluginBase P in Plugins)
 				vControls.AddRange(P.getAdditionalDetailControls());
-			return new DetailForm((string)pItems.Rows[lstItems.SelectedIndex]["title"], vControls.ToArray());
+			return new DetailForm(trvItems.SelectedNode.Text, vControls.ToArray());
 		}
 
-		/// <summary>
-		/// Ticks or unticks a task as the user would; the row follows in lstItems_ItemCheck.
-		/// </summary>
-		internal void SetDone(DataRow parRow, bool parDone)
+		private void trvItems_AfterSelect(object sender, TreeViewEventArgs e)
 		{
-			lstItems.SetItemChecked(pItems.Rows.IndexOf(parRow), parDone);
+			if (!pSwiFilling && SelectedItemChanged != null) SelectedItemChanged(this, EventArgs.Empty);
 		}
 
-		private void pLoaded()
-		{
-			pSwiFilling = true;
-			lstItems.Items.Clear();
-			foreach (DataRow R in pItems.Rows)
-				lstItems.Items.Add(new string(' ', 4 * (int)R["level"]) + R["title"], (bool)R["checked"]);
-			pSwiFilling = false;
-			Text = "ToDo - " + pFileName;
-			if (AfterLoad != null) AfterLoad(this, EventArgs.Empty);
-			if (lstItems.Items.Count > 0) lstItems.SelectedIndex = 0;
-		}
-
-		private void lstItems_SelectedIndexChanged(object sender, EventArgs e)
-		{
-			if (SelectedItemChanged != null) SelectedItemChanged(this, EventArgs.Empty);
-		}
-
-		private void lstItems_ItemCheck(object sender, ItemCheckEventArgs e)
+		private void trvItems_AfterCheck(object sender, TreeViewEventArgs e)
 		{
 			if (pSwiFilling) return;
-			pItems.Rows[e.Index]["checked"] = e.NewValue == CheckState.Checked;
+			((DataRow)e.Node.Tag)["checked"] = e.Node.Checked;
 			if (SelectedItemModified != null) SelectedItemModified(this, EventArgs.Empty);
 		}
 
-		private void lstItems_DoubleClick(object sender, EventArgs e)
+		private void trvItems_DoubleClick(object sender, EventArgs e)
 		{
-			if (lstItems.SelectedIndex < 0) return;
+			if (trvItems.SelectedNode == null) return;
 			// Disposing the window destroys the plug-ins' detail controls, which is when they
 			// write back what was confirmed with OK.
 			using (DetailForm F = CreateDetailForm())

@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Windows.Forms;
 using ToDo.Plugin;
 
 namespace ToDo
@@ -11,13 +12,13 @@ namespace ToDo
 	{
 		// One colour per priority.
 		private static Color[] pColors = { Color.SteelBlue, Color.SeaGreen, Color.DarkOrange, Color.Firebrick };
-		private MainForm pHost;
+		private TreeNode pNode;
 		private DataRow pRow;
 
-		public ToDoItem(MainForm parHost, DataRow parRow)
+		public ToDoItem(TreeNode parNode)
 		{
-			pHost = parHost;
-			pRow = parRow;
+			pNode = parNode;
+			pRow = (DataRow)parNode.Tag;
 		}
 
 		public Guid Guid
@@ -28,7 +29,8 @@ namespace ToDo
 		public bool Done
 		{
 			get { return (bool)pRow["checked"]; }
-			set { pHost.SetDone(pRow, value); }
+			// Ticks or unticks the task as the user would; the row follows in the list's AfterCheck.
+			set { pNode.Checked = value; }
 		}
 
 		public Color GetColor()
