@@ -52,7 +52,7 @@ namespace ExportHtml
         /// </summary>
         protected string StripPathAndFn(string parPath)
         {
-            parPath = parPath.Substring(parPath.LastIndexOf("\\") + 1);
+            parPath = Path.GetFileName(parPath);
             if (parPath.IndexOf(".") > 0) { parPath = parPath.Substring(0, parPath.LastIndexOf(".")); }
             return parPath;
         }
@@ -99,7 +99,7 @@ namespace ExportHtml
             get {
                 if (lstStyle.SelectedIndex > 0)
                 {
-                    return String.Format("{0}\\plugins\\ExportHtml\\{1}.css",
+                    return String.Format("{0}\\plugins\\exporthtml\\{1}.css",
                         Application.StartupPath, lstStyle.SelectedItem);
                 }
                 return "";
@@ -340,7 +340,7 @@ namespace ExportHtml
         {
             if (lstStyle.SelectedIndex > 0)
             {
-                try {picPreview.Image = System.Drawing.Image.FromFile(String.Format("{0}\\plugins\\exporthtml\\{1}.png", Application.StartupPath, lstStyle.SelectedItem));}
+                try {picPreview.Image = System.Drawing.Image.FromFile(Path.Combine(Application.StartupPath, "plugins", "exporthtml", lstStyle.SelectedItem + ".png"));}
                 catch {}
             }
             else
