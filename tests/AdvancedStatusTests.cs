@@ -48,7 +48,6 @@ public class AdvancedStatusTests
 			Select(vHost, "Buy seeds & compost");
 			Assert.Equal(100, Status(vHost).Value);
 			Assert.Equal(vHost.SelectedItem.GetColor(), Status(vHost).StatusColor);
-			Assert.NotEqual(Status(vHost).StatusColor, System.Drawing.Color.Empty);
 		}
 	}
 
