@@ -61,6 +61,11 @@ public class AdvancedStatusTests
 			Assert.True(Select(vHost, "Plan the garden").Checked);
 			Status(vHost).Value = 40;
 			Assert.False(Select(vHost, "Plan the garden").Checked);
+			// With no task selected, the bar changes no task.
+			Select(vHost, "");
+			Status(vHost).Value = 70;
+			Select(vHost, "Plan the garden");
+			Assert.Equal(40, Status(vHost).Value);
 
 			Select(vHost, "Dig the beds").Checked = true;
 			Assert.Equal(100, Status(vHost).Value);
@@ -130,14 +135,14 @@ public class AdvancedStatusTests
 			string vList;
 			using (MainForm vHost = Sample.Open(out vList))
 			{
-					Assert.Null(Status(vHost.CreateDetailForm()));
+				Assert.Null(Status(vHost.CreateDetailForm()));
 				Menu(vHost, 0).PerformClick();
 				Menu(vHost, 1).PerformClick();
 				Assert.False(Status(vHost).Visible);
 			}
 			using (MainForm vHost = Sample.Start(vList))
 			{
-					Assert.False(Status(vHost).Visible);
+				Assert.False(Status(vHost).Visible);
 				Assert.False(Menu(vHost, 0).Checked);
 				Assert.True(Menu(vHost, 1).Checked);
 				Assert.NotNull(Status(vHost.CreateDetailForm()));

@@ -198,7 +198,7 @@ namespace AdvancedStatus
 		protected void ValueChanged(object s, EventArgs e)
 		{
 			StatusControl ctl = (StatusControl)s;
-			if (ctl.AssociatedRow != null)
+			if (ctl.AssociatedRow != null && this.Comunicator.SelectedItem != null)
 			{
 				ctl.AssociatedRow["PercentComplete"] = ctl.Value;
 				// Reaching exactly 100 marks the selected task done and leaving 100 clears it; the
@@ -242,7 +242,10 @@ namespace AdvancedStatus
 					// pReloadDS to type the values.
 					pDS.WriteXml(fname, System.Data.XmlWriteMode.IgnoreSchema);
 				}
-				catch {}
+				catch (Exception ex)
+				{
+					MessageBox.Show("The completion percentages could not be saved:\r\n" + ex.Message, "AdvancedStatus", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 		}
 	}

@@ -50,14 +50,15 @@ namespace AutoBackup
                 string fileName = string.Format("{0}_files\\{1}.xml",
                     pFileName.Substring(0, pFileName.LastIndexOf('.')),
                     DateTime.Now.ToString("yyyyMMdd_HHmmss"));
-                // The snapshot written here is the one read at load time, so the backup holds the
-                // list as it was before this save.
+                // The snapshot written here is the one read at load time or after the last save, so
+                // the backup holds the list as it was before this save.
                 pDS.WriteXml(fileName, XmlWriteMode.IgnoreSchema);
             }
             else
             {
                 pFileName = Comunicator.FileName;
             }
+            AfterLoad(sender, e);
         }
     }
 }

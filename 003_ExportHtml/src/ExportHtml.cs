@@ -58,7 +58,7 @@ namespace ExportHtml
             vWriter.WriteLine("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Strict//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-strict.dtd\">");
             vWriter.WriteLine("<html>");
             vWriter.WriteLine("<head>");
-            vWriter.WriteLine("\t<title>{0}</title>", parTitle);
+            vWriter.WriteLine("\t<title>{0}</title>", HttpUtility.HtmlEncode(parTitle));
             vWriter.WriteLine("\t<meta name=\"generator\" content=\"http://www.todo-maker.example/ - ToDo\" />");
             vWriter.WriteLine("\t<style type=\"text/css\">");
             // The chosen style sheet is copied inline into the page, so the exported file needs no
@@ -70,10 +70,10 @@ namespace ExportHtml
                     FileStream vFileCss = File.Open(parCss, FileMode.Open);
                     StreamReader vReadCss = new StreamReader(vFileCss);
                     // The buffer is sized from the byte length, so it is at least as long as the
-                    // decoded character count.
+                    // decoded character count; only the characters read are written.
                     char[] vCssContent = new char[vFileCss.Length];
-                    vReadCss.Read(vCssContent, 0, Convert.ToInt32(vFileCss.Length));
-                    vWriter.Write(vCssContent);
+                    int vCssLength = vReadCss.Read(vCssContent, 0, Convert.ToInt32(vFileCss.Length));
+                    vWriter.Write(vCssContent, 0, vCssLength);
                     vReadCss.Close();
                     vFileCss.Close();
                 }
@@ -84,7 +84,7 @@ namespace ExportHtml
             vWriter.WriteLine("\t</style>");
             vWriter.WriteLine("</head>");
             vWriter.WriteLine("<body>");
-            vWriter.WriteLine("\t<h1>{0}</h1>", parTitle);
+            vWriter.WriteLine("\t<h1>{0}</h1>", HttpUtility.HtmlEncode(parTitle));
             vWriter.WriteLine("\t<ul>");
             foreach (DataRow vItem in parTable.Rows)
             {
