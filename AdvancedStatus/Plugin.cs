@@ -12,7 +12,7 @@ namespace AdvancedStatus
 		protected  ToDo.Plugin.MenuItem pMenuItem;
 		protected  System.Windows.Forms.MenuItem pMnuOnMaster;
 		protected  System.Windows.Forms.MenuItem pMnuOnDetails;
-		private DataSet pDsImp;
+		private DataSet pDsSettings;
 		private string pFileCfg;
 
 		public Plugin(ToDo.Plugin.IComunicator parComunicator)
@@ -40,19 +40,19 @@ namespace AdvancedStatus
 			pMenuItem.mItem.MenuItems.Add(pMnuOnDetails);
 
 			pFileCfg = Application.LocalUserAppDataPath +@"\advancedstatus.xml";
-			pDsImp = new DataSet("AdvancedStatus");
+			pDsSettings = new DataSet("AdvancedStatus");
 			DataTable T = new DataTable("Settings");
 			T.Columns.Add(new DataColumn("ShowOnMaster", typeof(bool)));
 			T.Columns.Add(new DataColumn("ShowOnDetail", typeof(bool)));
-			pDsImp.Tables.Add(T);
+			pDsSettings.Tables.Add(T);
 
 			if (File.Exists(pFileCfg))
-				try {pDsImp.ReadXml(pFileCfg);}
+				try {pDsSettings.ReadXml(pFileCfg);}
 				catch{}
 
 			// Settings are re-fetched after ReadXml; a file that failed to load leaves the table
 			// empty and the defaults below are added.
-			T = pDsImp.Tables["Settings"];
+			T = pDsSettings.Tables["Settings"];
 
 			if (T.Rows.Count > 0)
 			{
@@ -75,15 +75,15 @@ namespace AdvancedStatus
 		{
 			pMnuOnMaster.Checked =! pMnuOnMaster.Checked;
 			pCtl.Visible = pMnuOnMaster.Checked;
-			pDsImp.Tables["Settings"].Rows[0]["ShowOnMaster"] = pMnuOnMaster.Checked;
-			pDsImp.WriteXml(pFileCfg);
+			pDsSettings.Tables["Settings"].Rows[0]["ShowOnMaster"] = pMnuOnMaster.Checked;
+			pDsSettings.WriteXml(pFileCfg);
 		}
 
 		private void pMnuOnDetails_Click(object sender, System.EventArgs e)
 		{
 			pMnuOnDetails.Checked =! pMnuOnDetails.Checked;
-			pDsImp.Tables["Settings"].Rows[0]["ShowOnDetail"] = pMnuOnDetails.Checked;
-			pDsImp.WriteXml(pFileCfg);
+			pDsSettings.Tables["Settings"].Rows[0]["ShowOnDetail"] = pMnuOnDetails.Checked;
+			pDsSettings.WriteXml(pFileCfg);
 		}
 
 		public override string getPluginName()

@@ -41,9 +41,9 @@ namespace ExportHtml
 
         public override ToDo.Plugin.MenuItem[] getAdditionalMenus()
         {
-            ToDo.Plugin.MenuItem[] vCounter = new ToDo.Plugin.MenuItem[1];
-			vCounter[0] = pMenuExpXHTML;
-			return vCounter;
+            ToDo.Plugin.MenuItem[] vMenus = new ToDo.Plugin.MenuItem[1];
+            vMenus[0] = pMenuExpXHTML;
+            return vMenus;
         }
 
         protected void pExport(System.Data.DataTable parTable, string parFileName, string parTitle, string parCss)

@@ -41,7 +41,7 @@ namespace ExportHtml
             lstStyle.Items.Add("<no style>");
             foreach(string vFile in vFiles)
             {
-                lstStyle.Items.Add(StripPathAndFn(vFile));
+                lstStyle.Items.Add(StripPathAndExtension(vFile));
             }
             lstStyle.SelectedIndex = 0;
         }
@@ -50,7 +50,7 @@ namespace ExportHtml
         /// Drops the folder and the last extension, e.g. "C:\\app\\plugins\\exporthtml\\blue.css"
         /// becomes "blue". A name starting with a dot keeps its text.
         /// </summary>
-        protected string StripPathAndFn(string parPath)
+        protected string StripPathAndExtension(string parPath)
         {
             parPath = Path.GetFileName(parPath);
             if (parPath.IndexOf(".") > 0) { parPath = parPath.Substring(0, parPath.LastIndexOf(".")); }
