@@ -160,7 +160,6 @@ namespace AdvancedStatus
 		{
 			if (parItem != null)
 			{
-				bool btmpDone = parItem.Done;
 				// cerco l'item...
 				DataRow[] Rows = pDS.Tables["Items"].Select("ItemGuid='"+parItem.Guid.ToString()+"'");
 				if (Rows.Length > 0)
@@ -178,7 +177,7 @@ namespace AdvancedStatus
 					// otherwise, so every shown task has a row from then on.
 					parCtl.AssociatedRow = pDS.Tables["Items"].NewRow();
 					parCtl.AssociatedRow["ItemGuid"] = parItem.Guid;
-					if (btmpDone)
+					if (parItem.Done)
 						parCtl.SetValue(100);
 					else
 						parCtl.SetValue(0);
@@ -191,8 +190,7 @@ namespace AdvancedStatus
 
 		protected void pUpdate(object s, EventArgs e)
 		{
-			IToDoItem I = this.Comunicator.SelectedItem;
-			pUpdateControl(pCtl, I);
+			pUpdateControl(pCtl, this.Comunicator.SelectedItem);
 		}
 
 		protected void ValueChanged(object s, EventArgs e)

@@ -183,7 +183,7 @@ namespace AdvancedStatus
 		private void PbCompletionMouseDown(object sender, MouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Left)
-				Value = (int) ((float)e.X/(float)pbCompletion.Width*100);
+				Value = (int) ((float)e.X/pbCompletion.Width*100);
 		}
 
 		private void UdPercentValueChanged(object sender, EventArgs e)
@@ -195,7 +195,7 @@ namespace AdvancedStatus
 		private void PbCompletionMouseMove(object sender, MouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Left)
-				Value = (int) ((float)e.X/(float)pbCompletion.Width*100);
+				Value = (int) ((float)e.X/pbCompletion.Width*100);
 		}
 	}
 }
