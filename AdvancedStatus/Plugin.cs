@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using System.IO;
-using ToDo.Plugin;
 namespace AdvancedStatus
 {
 	public class Plugin : ToDo.Plugin.PluginBase
